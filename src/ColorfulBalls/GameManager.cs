@@ -3,7 +3,6 @@ using ColorfulBalls.Score;
 using UnityEngine;
 using ColorfulBalls.GUI;
 using System.Collections;
-using ColorfulBalls.Events;
 using UnityEngine.SceneManagement;
 
 namespace ColorfulBalls {
