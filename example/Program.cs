@@ -9,12 +9,12 @@ namespace Example
         public static void Main()
         {
             Game.Boot();
-            Console.Write(Game.Screen());
+            Console.WriteLine(Game.Screen().TrimEnd());
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             {
                 Console.WriteLine("> " + line);
-                Console.Write(Game.Run(line));
+                Console.WriteLine(Game.Run(line).TrimEnd());
             }
         }
     }
