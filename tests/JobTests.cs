@@ -142,18 +142,13 @@ namespace ColorfulBalls.Tests
             Play.Boot(8);
             Play.Run("play");
             Play.PlayToLevel(33);
-            ExplosionBall explosionBall = null;
-            while (explosionBall == null)
+            Play.Until("ExplosionBall", () =>
             {
                 Assert.DoesNotContain("ExplosionBall", Play.Run("wait 1.9"));
-                Play.Run("wait 1.2");
-                explosionBall = Object.FindObjectsOfType<ExplosionBall>().FirstOrDefault();
-                if (explosionBall == null)
-                {
-                    Play.WinRound();
-                    Play.Run("wait 1.05");
-                }
-            }
+                string screen = Play.Run("wait 1.2");
+                return screen.Contains("ExplosionBall") ? screen : Play.NextLevel();
+            });
+            ExplosionBall explosionBall = Object.FindObjectsOfType<ExplosionBall>().First();
 
             float timeLeft = Play.Score.GetTimeLeft();
             string screen = Play.At("click", explosionBall.transform.position);
@@ -168,12 +163,7 @@ namespace ColorfulBalls.Tests
         {
             Play.Boot(9);
             Play.Run("play");
-            string screen = "";
-            while (!screen.Contains("ShakePopup"))
-            {
-                Play.WinRound();
-                screen = Play.Run("wait 1.05");
-            }
+            string screen = Play.Until("ShakePopup", Play.NextLevel);
             Assert.Contains("sound ShakeShakeShake", screen);
             Color objective = Play.Score.GetObjectiveColor();
 

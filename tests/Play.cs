@@ -63,27 +63,38 @@ namespace ColorfulBalls.Tests
         }
 
         /// <summary>
+        /// Repeats the step until the screen shows the text; a hundred steps without it fail.
+        /// </summary>
+        public static string Until(string text, Func<string> step)
+        {
+            for (int tries = 0; tries < 100; tries++)
+            {
+                string screen = step();
+                if (screen.Contains(text))
+                {
+                    return screen;
+                }
+            }
+            throw new Exception("the screen never showed " + text);
+        }
+
+        public static string NextLevel()
+        {
+            WinRound();
+            return Run("wait 1.05");
+        }
+
+        /// <summary>
         /// Wins rounds until the popup of the given level shows ("Level N" or "Special level N").
         /// </summary>
         public static string PlayToLevel(int level)
         {
-            string screen = "";
-            while (!screen.Contains(" " + level + "\" "))
-            {
-                WinRound();
-                screen = Run("wait 1.05");
-            }
-            return screen;
+            return Until(" " + level + "\" ", NextLevel);
         }
 
         public static string WaitForLoss()
         {
-            string screen = "";
-            while (!screen.Contains("GameMenu/MenuLevelText"))
-            {
-                screen = Run("wait 1");
-            }
-            return screen;
+            return Until("GameMenu/MenuLevelText", () => Run("wait 1"));
         }
     }
 }

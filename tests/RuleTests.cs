@@ -69,10 +69,7 @@ namespace ColorfulBalls.Tests
             Color[] jazzy = Play.Palette(ColorBank.ColorSet.Jazzy);
             Play.Boot(23);
             Play.Run("play");
-            while (!Play.Run("wait 1.05").Contains("ShakePopup"))
-            {
-                Play.WinRound();
-            }
+            Play.Until("ShakePopup", Play.NextLevel);
             Assert.Contains("time scale 0.5", Play.Run("rightclick"));
             Play.WinRound();
             Play.Run("wait 2.1");
