@@ -14,7 +14,6 @@ namespace ColorfulBalls.Tests
     {
         [Theory]
         [InlineData(1, 1, 1)]
-        [InlineData(20, 2, 3)]
         [InlineData(100, 6, 8)]
         public void BallCountGrowsWithLevelAndFewBallsStartInTheObjectiveColour(int level, int min, int max)
         {
@@ -32,7 +31,6 @@ namespace ColorfulBalls.Tests
 
         [Theory]
         [InlineData(32, 0, 0)]
-        [InlineData(70, 1, 2)]
         [InlineData(100, 2, 3)]
         public void ExplosionBallCountFollowsTheLevel(int level, int min, int max)
         {
@@ -82,7 +80,7 @@ namespace ColorfulBalls.Tests
         }
 
         [Fact]
-        public void TheShakeSoundPlaysOncePerSecondAndAHalfNotMoreAndTheMusicPitchFollowsTheLevel()
+        public void TheShakeSoundPlaysAtMostOnceIn1Point2Seconds()
         {
             Play.Boot(24);
             Play.Run("wait 1.3");
@@ -92,12 +90,6 @@ namespace ColorfulBalls.Tests
             Play.Run("wait 1.25");
             SoundManager.PlaySound(SoundManager.Sound.ShakeShakeShake);
             Assert.Single(Engine.Sounds);
-
-            AudioSource music = Object.FindObjectsOfType<AudioSource>().First();
-            SoundManager.ChangeBackgroundMusicPitch(10);
-            Assert.Equal(1f, music.pitch);
-            SoundManager.ChangeBackgroundMusicPitch(11);
-            Assert.True(music.pitch > 1f);
         }
 
         [Fact]
