@@ -44,10 +44,7 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
-            foreach (GameObject gameObject in live.Where(g => g.transform.parent == null).ToArray())
-            {
-                Destroy(gameObject);
-            }
+            DestroyRoots(true);
             live.Clear();
             scenes.Clear();
             awakeQueue.Clear();
@@ -163,15 +160,20 @@ namespace UnityEngine
 
             if (_sceneToLoad >= 0)
             {
-                foreach (GameObject gameObject in live.Where(g => !g.kept && g.transform.parent == null).ToArray())
-                {
-                    Destroy(gameObject);
-                }
+                DestroyRoots(false);
                 LoadNow(_sceneToLoad);
             }
 
             Input.Clear();
             _mouseClick = false;
+        }
+
+        private static void DestroyRoots(bool alsoKept)
+        {
+            foreach (GameObject gameObject in live.Where(g => (alsoKept || !g.kept) && g.transform.parent == null).ToArray())
+            {
+                Destroy(gameObject);
+            }
         }
 
         internal static void RequestScene(int buildIndex)
@@ -212,11 +214,17 @@ namespace UnityEngine
 
         internal static Component AddComponent(GameObject gameObject, Type type)
         {
+            Component component = Attach(gameObject, type);
+            WakeOrQueue(component);
+            return component;
+        }
+
+        private static Component Attach(GameObject gameObject, Type type)
+        {
             var component = (Component)Activator.CreateInstance(type, true);
             component.owner = gameObject;
             component.name = gameObject.name;
             gameObject.components.Add(component);
-            WakeOrQueue(component);
             return component;
         }
 
@@ -292,11 +300,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                var made = (Component)Activator.CreateInstance(component.GetType(), true);
-                made.owner = clone;
-                made.name = clone.name;
-                clone.components.Add(made);
-                clones[component] = made;
+                clones[component] = Attach(clone, component.GetType());
             }
             foreach (Transform child in source.transform.children)
             {
@@ -402,12 +406,16 @@ namespace UnityEngine
             }
         }
 
-        internal static void Schedule(MonoBehaviour owner, string methodName, IEnumerator routine, double delay, float repeatRate)
+        /// <summary>
+        /// Due once that much game time has passed, in this frame's turn for Invokes and coroutines
+        /// at the earliest, or from the next frame on when nextFrame is set.
+        /// </summary>
+        internal static void Schedule(MonoBehaviour owner, string methodName, IEnumerator routine, double delay, float repeatRate, bool nextFrame = false)
         {
             schedule.Add(new Scheduled
             {
                 owner = owner, methodName = methodName, routine = routine, due = time + delay,
-                afterFrame = _frameCount - 1, repeatRate = repeatRate
+                afterFrame = nextFrame ? _frameCount : _frameCount - 1, repeatRate = repeatRate
             });
         }
 
@@ -427,11 +435,7 @@ namespace UnityEngine
                 return;
             }
             var wait = routine.Current as WaitForSeconds;
-            Schedule(owner, null, routine, wait == null ? 0 : wait.seconds, -1f);
-            if (wait == null)
-            {
-                schedule[schedule.Count - 1].afterFrame = _frameCount;
-            }
+            Schedule(owner, null, routine, wait == null ? 0 : wait.seconds, -1f, wait == null);
         }
 
         private static void RunDue()
