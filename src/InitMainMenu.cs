@@ -38,6 +38,6 @@ public class InitMainMenu : MonoBehaviour
 
     private void SetBallBehindMenuButtons()
     {
-        _normalBallInstance.transform.position = new Vector3(transform.position.x, transform.position.x, 90);
+        _normalBallInstance.transform.position = new Vector3(transform.position.x, transform.position.y, 90);
     }
 }

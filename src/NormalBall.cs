@@ -146,9 +146,9 @@ public class NormalBall : Ball
 
     private void ShuffleColorArray()
     {
-        for (int i = _shuffledColorArray.Length - 1; i > 1; i--)
+        for (int i = _shuffledColorArray.Length - 1; i > 0; i--)
         {
-            var randomIndex = UnityEngine.Random.Range(0, _shuffledColorArray.Length - 1);
+            var randomIndex = UnityEngine.Random.Range(0, i + 1);
             
             var temp = _shuffledColorArray[i];
             

@@ -177,6 +177,13 @@ namespace ColorfulBalls.Tests
             Assert.Contains("time scale 0.5", Play.Run("wait 5.9"));
             Assert.Contains("time scale 1 | camera #FFFFFF", Play.Run("wait 0.2"));
             Assert.Equal(objective, Play.Score.GetObjectiveColor());
+
+            // A shake and a right click in one frame invert once: camera and score stay inverted.
+            Play.Until("ShakePopup", Play.NextLevel);
+            objective = Play.Score.GetObjectiveColor();
+            Engine.Click(1, Vector3.zero);
+            Assert.Contains("time scale 0.5 | camera #000000", Play.Run("shake"));
+            Assert.Equal(InvertColorUtil.InvertColor(objective), Play.Score.GetObjectiveColor());
         }
 
         [Fact]
@@ -244,6 +251,7 @@ namespace ColorfulBalls.Tests
             int pos = 0;
             Assert.Equal('7', new TMP_DigitValidator().Validate(ref digits, ref pos, '7'));
             Assert.Equal(1, pos);
+            Assert.Equal("7", digits);
 
             var phone = new TMP_PhoneNumberValidator();
             string text = "";

@@ -88,7 +88,7 @@ namespace ColorfulBalls.ColorInverter
                 }
                 // Right mouse click triggers the same inversion, so it can be used without an
                 // accelerometer.
-                if (Input.GetMouseButtonDown(1))
+                else if (Input.GetMouseButtonDown(1))
                 {
                     shakePopupInstance.SetActive(false);
                     RunInversionOfColor();
@@ -135,6 +135,8 @@ namespace ColorfulBalls.ColorInverter
             // Invoke with a delay of 0 still runs BeginInvert on a later frame, not immediately.
             // The 3 second delay for StopInvert is scaled by Time.timeScale, so at 0.5 it lasts
             // about 6 real seconds.
+            // Spending the points closes the gate at once, so it is queued only once.
+            _pointsLeftToInvert = _startingPointsLeftToInvert;
             Invoke("BeginInvert", 0);
             Invoke("StopInvert", 3);
         }
