@@ -151,10 +151,7 @@ namespace Example
 
         private static GameObject ShakePopupPrefab()
         {
-            var shakePopup = new GameObject("ShakePopup");
-            shakePopup.AddComponent<TextMeshPro>().text = "Shake to invert all colours!";
-            shakePopup.GetComponent<TextMeshPro>().color = Black;
-            return shakePopup;
+            return Text("ShakePopup", null, "Shake to invert all colours!", Black).gameObject;
         }
 
         private static GameObject GameManagerPrefab(GameObject normalBall, NormalBallRandomizer ballRandomizer)

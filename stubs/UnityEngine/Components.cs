@@ -106,18 +106,11 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>Nothing is drawn, so a shader value is not kept.</summary>
     public class Material : Object
     {
-        private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-
         public void SetFloat(string name, float value)
         {
-            _floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            return _floats.TryGetValue(name, out float value) ? value : 0f;
         }
     }
 
