@@ -7,18 +7,18 @@ public class AudioPool : MonoBehaviour
     /// Lazy singleton. The first access instantiates the "AudioPool" prefab from a Resources
     /// folder, so that prefab must carry an AudioPool component.
     /// </summary>
-    private static AudioPool _i;
+    private static AudioPool _instance;
 
     public static AudioPool Instance
     {
         get
         {
-            if (_i == null)
+            if (_instance == null)
             {
-                _i = Instantiate(Resources.Load<AudioPool>("AudioPool"));
+                _instance = Instantiate(Resources.Load<AudioPool>("AudioPool"));
             }
 
-            return _i;
+            return _instance;
         }
     }
 

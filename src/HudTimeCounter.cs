@@ -29,7 +29,7 @@ public class HudTimeCounter : MonoBehaviour
         _hudTimeCounterText.enabled = false;
     }
 
-    public void invertColor()
+    public void InvertColor()
     {
         var invertedColor = InvertColorUtil.InvertColor(spriteRenderer.color);
         spriteRenderer.color = invertedColor;

@@ -192,15 +192,15 @@ public static class SoundManager
 
     public static void ChangeBackgroundToInversionOfColor()
     {
-        var oneColorTogetherPitch = 0.5f;
+        var inversionPitch = 0.5f;
         // Eases toward 0.5 ten times faster than the level change, about 13% per frame at 60 fps.
-        _backgroundMusic.pitch = Mathf.Lerp(_backgroundMusic.pitch, oneColorTogetherPitch, 0.8f * Time.deltaTime*10);
+        _backgroundMusic.pitch = Mathf.Lerp(_backgroundMusic.pitch, inversionPitch, 0.8f * Time.deltaTime*10);
     }
     
     public static void ChangeBackgroundToLostGame()
     {
-        var oneColorTogetherPitch = 0.5f;
+        var lostGamePitch = 0.5f;
         // Drops straight to 0.5 with no easing.
-        _backgroundMusic.pitch = oneColorTogetherPitch;
+        _backgroundMusic.pitch = lostGamePitch;
     }
 }

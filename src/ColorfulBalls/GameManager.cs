@@ -286,7 +286,7 @@ namespace ColorfulBalls {
         }
 
         private void SetOnBallClickedEventForAllBallsInPooler(string tag, System.Action method) {
-            var howManyBalls = objectPooler.MaxObjectsInPullWithTag(tag);
+            var howManyBalls = objectPooler.MaxObjectsInPoolWithTag(tag);
             var poolerObjects = objectPooler.SpawnMultipleFromPool(tag, howManyBalls);
             
             for (var i = 0; i < poolerObjects.Count; i++) {
@@ -303,18 +303,18 @@ namespace ColorfulBalls {
                 if (!_chillMode) {
                     // The bonus is one second per ball on the board, plus 5 on a special level.
                     // For 12 balls on a special level, 17 is shown and 18 is added.
-                    var hasBonus = balls;
+                    var bonus = balls;
                     
                     // Add a bonus if the current level is a special one
                     if (_specialLevel) {
-                        hasBonus += 5;
+                        bonus += 5;
                     }
                     
-                    scoreManager.AddToTimeLeft(hasBonus + 1); // Plus one to compensate the second wasted while animation
+                    scoreManager.AddToTimeLeft(bonus + 1); // Plus one to compensate the second wasted while animation
                     
                     // Score counts only the balls, without the special bonus.
                     scoreManager.AddToScore(balls);
-                    uiManager.ShowAddedTime(hasBonus, scoreManager.GetObjectiveColor());
+                    uiManager.ShowAddedTime(bonus, scoreManager.GetObjectiveColor());
                 }
 
                 // Update color inversion counter

@@ -230,7 +230,7 @@ namespace ColorfulBalls.Board
 
         public void InvertColor(bool active)
         {
-            _hudTimeCounterInstance.invertColor();
+            _hudTimeCounterInstance.InvertColor();
             foreach (NormalBall ball in _ballsPool)
             {
                 ball.InvertColor(active);

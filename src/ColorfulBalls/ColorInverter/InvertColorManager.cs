@@ -20,7 +20,7 @@ namespace ColorfulBalls.ColorInverter
         private readonly int _startingPointsLeftToInvert = 25;
         private int _pointsLeftToInvert = 25;
         public GameObject ShakePopup;
-        private float _shakeDetentionThreshold = 4f;
+        private float _shakeDetectionThreshold = 4f;
         private GameObject shakePopupInstance;
         private bool _colorInverted = false;
 
@@ -31,7 +31,7 @@ namespace ColorfulBalls.ColorInverter
         private readonly float _accelerometerUpdateInterval = 1.0f / 60.0f;
         private readonly float _lowPassKernelWidthInSeconds = 1.0f;
         private float _lowPassFilterFactor;
-        private Vector3 _lowPassvalue;
+        private Vector3 _lowPassValue;
 
         public void Init(CameraManager cameraManagerRef, ScoreManager scoreManagerRef, BoardManager boardManagerRef
         , ExplosionBallsManager explosionBallsManagerRef, UIManager uiManagerRef)
@@ -50,10 +50,10 @@ namespace ColorfulBalls.ColorInverter
             _lowPassFilterFactor = _accelerometerUpdateInterval / _lowPassKernelWidthInSeconds;
             // Squared so it can be compared to sqrMagnitude without a square root: 4 becomes 16.
             // Calling Init twice would square it again to 256.
-            _shakeDetentionThreshold *= _shakeDetentionThreshold;
+            _shakeDetectionThreshold *= _shakeDetectionThreshold;
             // Seeds the baseline with the current reading so the first frame does not register as
             // a shake.
-            _lowPassvalue = Input.acceleration;
+            _lowPassValue = Input.acceleration;
         }
 
         public bool IsColorInverted()
@@ -77,11 +77,11 @@ namespace ColorfulBalls.ColorInverter
                 }
                 shakePopupInstance.SetActive(true);
                 Vector3 acceleration = Input.acceleration;
-                _lowPassvalue = Vector3.Lerp(_lowPassvalue, acceleration, _lowPassFilterFactor);
+                _lowPassValue = Vector3.Lerp(_lowPassValue, acceleration, _lowPassFilterFactor);
                 // The high-pass part: the gap between this frame's reading and the slow baseline;
                 // a sudden jolt makes it large.
-                Vector3 deltaAcceleration = acceleration - _lowPassvalue;
-                if (deltaAcceleration.sqrMagnitude >= _shakeDetentionThreshold)
+                Vector3 deltaAcceleration = acceleration - _lowPassValue;
+                if (deltaAcceleration.sqrMagnitude >= _shakeDetectionThreshold)
                 {
                     shakePopupInstance.SetActive(false);
                     RunInversionOfColor();

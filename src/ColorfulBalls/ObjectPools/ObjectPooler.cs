@@ -53,7 +53,7 @@ namespace ColorfulBalls.ObjectPools
             return spawnedObjects;
         }
 
-        public int MaxObjectsInPullWithTag(string tag)
+        public int MaxObjectsInPoolWithTag(string tag)
         {
             return _poolDictionary[tag].Count;
         }
