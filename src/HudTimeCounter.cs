@@ -31,8 +31,7 @@ public class HudTimeCounter : MonoBehaviour
 
     public void InvertColor()
     {
-        var invertedColor = InvertColorUtil.InvertColor(spriteRenderer.color);
-        spriteRenderer.color = invertedColor;
+        spriteRenderer.color = InvertColorUtil.InvertColor(spriteRenderer.color);
     }
 
     public void Destroy()

@@ -109,8 +109,7 @@ public class NormalBall : Ball
     public void InvertColor(bool active)
     {
         _invertColor = active;
-        var invertedColor = InvertColorUtil.InvertColor(_color);
-        SetNewColor(invertedColor);
+        SetNewColor(InvertColorUtil.InvertColor(_color));
     }
 
     protected override void DetectClickOnBall()

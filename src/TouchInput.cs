@@ -8,7 +8,7 @@ public class TouchInput : MonoBehaviour
         {
             // A zero-direction ray acts as a point test at the touch position. Each touch is
             // handled separately, so several balls can be tapped at once.
-            RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(touch.position), new Vector2(0, 0));
+            RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(touch.position), Vector2.zero);
  
             if(hit.collider != null) 
             {

@@ -20,8 +20,7 @@ namespace ColorfulBalls {
         
         /* It inverts the color of the main camera */
         public void InvertColor() {
-            Color inverseColor = Utils.InvertColorUtil.InvertColor(_mainCamera.backgroundColor);
-            _mainCamera.backgroundColor = inverseColor;
+            _mainCamera.backgroundColor = Utils.InvertColorUtil.InvertColor(_mainCamera.backgroundColor);
         }
     
         /* It's called to shake the camera */

@@ -334,7 +334,7 @@ namespace ColorfulBalls {
             // The penalty text is black, or white while colours are inverted.
             var adjustedColor = new Color(0f, 0f, 0f);
             if (invertColorManager.IsColorInverted()) {
-                adjustedColor = new Color(1f, 1f, 1f);
+                adjustedColor = Color.white;
             }
             
             uiManager.ShowSubtractedTime(cost, adjustedColor);

@@ -18,7 +18,7 @@ namespace ColorfulBalls.Utils
         /// </summary>
         public static void InitBorderLimits(Camera camera)
         {
-            BoardLimits.bottomLeft = camera.ScreenToWorldPoint(new Vector3(0, 0, 0));
+            BoardLimits.bottomLeft = camera.ScreenToWorldPoint(Vector3.zero);
             BoardLimits.topRight = camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
         }
     }
