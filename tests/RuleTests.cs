@@ -1,4 +1,4 @@
-// The rules that the jobs rest on, related cases grouped, through the objects the program made.
+// The rules that the game rests on, related cases grouped, through the objects the program made.
 using System.Linq;
 using ColorfulBalls.Board;
 using ColorfulBalls.Entitites;

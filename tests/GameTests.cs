@@ -1,4 +1,4 @@
-// One test a job (shared/DESIGN.md, "The jobs"), each through the scenes that example/ builds.
+// One test for each thing the game sets out to do, each through the scenes that example/ builds.
 using System.Linq;
 using ColorfulBalls.Entitites;
 using ColorfulBalls.Utils;
@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 
 namespace ColorfulBalls.Tests
 {
-    public class JobTests
+    public class GameTests
     {
         [Fact]
         public void MenuBallBouncesBehindTheMenuAndAClickStepsItsColour()
