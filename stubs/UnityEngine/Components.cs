@@ -52,14 +52,9 @@ namespace UnityEngine
             Rotate(xAngle, yAngle, zAngle);
         }
 
+        /// <summary>The game moves balls in world space only.</summary>
         public void Translate(Vector3 translation, Space relativeTo)
         {
-            if (relativeTo == Space.Self)
-            {
-                float angle = eulerAngles.z * Mathf.PI / 180f;
-                translation = new Vector3(translation.x * Mathf.Cos(angle) - translation.y * Mathf.Sin(angle),
-                    translation.x * Mathf.Sin(angle) + translation.y * Mathf.Cos(angle), translation.z);
-            }
             position += translation;
         }
     }
